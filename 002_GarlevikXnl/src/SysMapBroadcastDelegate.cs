@@ -1,0 +1,9 @@
+namespace Garlevik.Xnl
+{
+  using Garlevik.Xnl.Messages;
+
+  /// <summary>
+  /// Receives the array of devices reported in a system map broadcast.
+  /// </summary>
+  public delegate void SysMapBroadcastDelegate(SysmapDevice[] connectedDevices);
+}

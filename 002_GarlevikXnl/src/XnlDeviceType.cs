@@ -1,0 +1,11 @@
+namespace Garlevik.Xnl
+{
+  /// <summary>
+  /// Transport kind; Tcp is zero and therefore the default value.
+  /// </summary>
+  public enum XnlDeviceType
+  {
+    Tcp,
+    Usb
+  }
+}
