@@ -163,4 +163,35 @@ namespace Garlevik.Lrrp
 
         #endregion
     }
+
+    /// <summary>
+    /// Document ids of the requests that LrrpController builds.
+    /// </summary>
+    internal enum MessageType
+    {
+        ImmediateRequest = (int)Constants.LRRP_DOCUMENT_ID.IMMEDIATE_REQUEST_MESSAGE_NO_DATA_TABLE,
+        TriggerRequest = (int)Constants.LRRP_DOCUMENT_ID.TRIGGERED_REQUEST_MESSAGE_NO_DATA_TABLE
+    }
+
+    /// <summary>
+    /// Request token written for each option asked. Latitude and longitude come together in the
+    /// position that ret-info asks for.
+    /// </summary>
+    internal enum Fields
+    {
+        Latitude = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.RET_INFO_YES,
+        Longitude = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.RET_INFO_YES,
+        Altitude = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.REQUEST_ALTITUDE,
+        Speed = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.REQUEST_SPEED_HORIZONTAL,
+        DateAndTime = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.RET_INFO_INFO_TIME,
+        Trigger = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.PERIODIC_TRIGGER
+    }
+
+    /// <summary>
+    /// Token that comes before the periodic trigger's interval, a uintvar in seconds.
+    /// </summary>
+    internal enum DetailsFormat
+    {
+        BinaryTlv = (int)Constants.LRRP_QUERY_REQUEST_TOKEN.INTERNAL
+    }
 }

@@ -32,6 +32,7 @@ namespace Garlevik.Lrrp
             {
                 OnError = onError;                
                 LrrpController.Instance.OnImmediateReport += new LrrpController.ReportDelegate(ResponseImmediateRequest);
+                LrrpController.Instance.OnTriggerReport += new LrrpController.ReportDelegate(ResponseTriggerRequest);
                 LrrpController.Instance.OnError += new LrrpController.ErrorDelegate(HandlerOnError);
             }
         }
@@ -120,8 +121,8 @@ namespace Garlevik.Lrrp
                 {
                     throw new LrrpInvalidParameterException();
                 }
-                // Stored, but the controller never raises trigger reports, so this callback is not
-                // called from the shown code.
+                // Replaces the callback as SendImmediateRequest does; each triggered report goes
+                // to the last callback given.
                 OnTriggerRequest = callback;
                 result = LrrpController.Instance.SendTriggerRequest(interval, flags, state);
             }

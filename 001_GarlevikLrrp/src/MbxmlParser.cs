@@ -42,7 +42,7 @@ namespace Garlevik.Lrrp
                     break;
 
                 case (ulong)Constants.LRRP_DOCUMENT_ID.TRIGGERED_REPORT_MESSAGE_NO_DATA_TABLE:
-                    report = ParseTriggedReportMessageNoTable(mbxml);
+                    report = ParseImmediateReportMessageNoTable(mbxml);
                     break;
 
                 default:
@@ -87,7 +87,7 @@ namespace Garlevik.Lrrp
                 immediateReport.RequestID = 0;
                 for (int i = 0; i < requestIDLength; ++i)
                 {
-                    immediateReport.RequestID = ((immediateReport.RequestID << 7) | mbxml[index]);
+                    immediateReport.RequestID = ((immediateReport.RequestID << 8) | mbxml[index]);
                     ++index;
                 }
             }

@@ -125,20 +125,22 @@ namespace Garlevik.Lrrp.Controller
             return GetBinarySendImmediateRequest(flags, RequestID);
         }
         
-        private byte[] GetBinarySendImmediateRequest(RequestFlags flags, string requestID)
+        private byte[] GetBinarySendImmediateRequest(RequestFlags flags, string requestID, MessageType messageType = MessageType.ImmediateRequest, string trigger = "")
         {
             int numberOfFields = 0;
             StringBuilder mbxml = new StringBuilder();
             // The message is built as hex text and converted to bytes at the end; "{0}" reserves
             // the length byte, filled in once the fields are known.
-            mbxml.Append(Convert.ToString((int)MessageType.ImmediateRequest, 16).PadLeft(2, '0'));
+            mbxml.Append(Convert.ToString((int)messageType, 16).PadLeft(2, '0'));
             mbxml.Append("{0}");
             mbxml.Append(Convert.ToString(34, 16).PadLeft(2, '0'));
             mbxml.Append("04");
             mbxml.Append(requestID);
-            // Starts at 6 for the fixed bytes after the length; each field adds one. Field codes
-            // are appended without padding, so each must be at least 0x10 to stay two hex digits.
-            numberOfFields = 6;
+            mbxml.Append(trigger);
+            // Starts at 6 for the fixed bytes after the length, plus the trigger's bytes; each
+            // field adds one. Field codes are appended without padding, so each must be at least
+            // 0x10 to stay two hex digits.
+            numberOfFields = 6 + trigger.Length / 2;
             if ((flags & RequestFlags.IncludeLatitude) > 0)
             {
                 numberOfFields++;
@@ -192,46 +194,17 @@ namespace Garlevik.Lrrp.Controller
                 {
                     throw new LrrpInvalidParameterException();
                 }
-                StringBuilder mbxml = new StringBuilder();
-                Int32 numberOfFields = 0;
-                // Unlike the immediate request, codes here are written in decimal and sent as
-                // UTF-8 text rather than hex-decoded bytes, and the date-time flag only raises the
-                // count.
-                mbxml.Append(Convert.ToString((int)MessageType.TriggerRequest));
-                mbxml.Append("{0}");
-                mbxml.Append("04");
+                // Built as the immediate request is, with the triggered request's document id and
+                // the periodic trigger, whose interval is a uintvar: 7 bits a byte, the high bit
+                // set on all but the last.
+                string trigger = ((int)Fields.Trigger).ToString("X2") + ((int)DetailsFormat.BinaryTlv).ToString("X2");
+                string intervalHex = (interval & 0x7F).ToString("X2");
+                for (int rest = interval >> 7; rest > 0; rest >>= 7)
+                {
+                    intervalHex = ((rest & 0x7F) | 0x80).ToString("X2") + intervalHex;
+                }
                 string requestID = RequestID;
-                mbxml.Append(requestID);
-                mbxml.Append(Convert.ToString((int)Fields.Trigger));
-                mbxml.Append(Convert.ToString((int)DetailsFormat.BinaryTlv));
-                mbxml.Append(interval.ToString("X"));
-                numberOfFields = 8;
-                if ((flags & RequestFlags.IncludeLatitude) > 0)
-                {
-                    numberOfFields++;
-                    mbxml.Append(Convert.ToString((int)Fields.Latitude));
-                }
-                if ((flags & RequestFlags.IncludeLongitude) > 0)
-                {
-                    numberOfFields++;
-                    mbxml.Append(Convert.ToString((int)Fields.Longitude));
-                }
-                if ((flags & RequestFlags.IncludeAltitude) > 0)
-                {
-                    numberOfFields++;
-                    mbxml.Append(Convert.ToString((int)Fields.Altitude));
-                }
-                if ((flags & RequestFlags.IncludeSpeed) > 0)
-                {
-                    numberOfFields++;
-                    mbxml.Append(Convert.ToString((int)Fields.Speed));
-                }
-                if ((flags & RequestFlags.IncludeDateTime) > 0)
-                {
-                    numberOfFields++;
-                }
-                string mbxmlStr = String.Format(mbxml.ToString(), numberOfFields.ToString("X"));
-                byte[] mbxmlByte = Util.StringToByte(mbxmlStr);
+                byte[] mbxmlByte = GetBinarySendImmediateRequest(flags, requestID, MessageType.TriggerRequest, trigger + intervalHex);
                 bool state1 = LrrpSocket.SendData(mbxmlByte);
                 if (!state1)
                 {
@@ -267,9 +240,16 @@ namespace Garlevik.Lrrp.Controller
                         throw new LrrpMessageNotFoundException();
                     }
                     state = _sentMessages[lrrpReport.RequestID];
-                    // Only immediate reports are forwarded; other report types are matched and
-                    // then dropped.
-                    if (lrrpReport is LrrpImmediateReport)
+                    // Triggered reports go to the trigger callback, immediate reports to the
+                    // immediate one.
+                    if (lrrpReport.DocumentId == (ulong)Constants.LRRP_DOCUMENT_ID.TRIGGERED_REPORT_MESSAGE_NO_DATA_TABLE)
+                    {
+                        if (OnTriggerReport != null)
+                        {
+                            OnTriggerReport(lrrpReport, state);
+                        }
+                    }
+                    else if (lrrpReport is LrrpImmediateReport)
                     {
                         if (OnImmediateReport != null)
                         {

@@ -79,7 +79,7 @@ namespace SiteSurvey.Controller
                         _gpxWriter.WriteElementString("name", Util.DoubleToStr(item.Rssi, 5) + " dBm");
                         _gpxWriter.WriteStartElement("desc");
 
-                        if (item.Type == SampleType.WANTED)
+                        if (item.Type == SampleType.Site)
                         {
                             // "<br />" is written as text, so the writer escapes it. Viewers that
                             // treat desc as HTML show it as a line break after unescaping.
@@ -134,15 +134,15 @@ namespace SiteSurvey.Controller
         /// </summary>
         /// <param name="sampleMark">The sample mark.</param>
         /// <returns></returns>
-        private string GetWayPointIcon(SampleMark sampleMark)
+        internal string GetWayPointIcon(SampleMark sampleMark)
         {
             // {0} takes a six-digit RRGGBB colour taken from the range options.
             string iconEndereco = "https://chart.googleapis.com/chart?chst=d_simple_text_icon_left&chld=|14|000|glyphish_target|24|{0}";
 
-            // Wanted channel samples don't use a range color
-            if (sampleMark.Type == SampleType.WANTED)
+            // Site samples don't use a range color
+            if (sampleMark.Type == SampleType.Site)
             {
-                // Wanted-channel samples get a fixed icon and colour whatever their strength.
+                // Site samples get a fixed icon and colour whatever their strength.
                 iconEndereco = "https://chart.googleapis.com/chart?chst=d_simple_text_icon_left&chld=|14|000|camping|24|FF0000|a00";
             }
             else

@@ -409,7 +409,7 @@ namespace SiteSurvey.Controller
 
         private void HandlerSendStatusResponse(XnlMessage message, SendStatus status)
         {
-            if (status == Garlevik.Xnl.SendStatus.NoResponse)
+            if (status == Garlevik.Xnl.SendStatus.Failed)
             {
                 if (OnError != null)
                 {

@@ -29,4 +29,31 @@ namespace SiteSurvey.Model
         COMPUTER,
         GPS
     }
+
+    /// <summary>
+    /// One survey sample: the averaged RSSI and, once the radio reports it, its position.
+    /// Timestamp is text in MM/dd/yyyy HH:mm:ss.
+    /// </summary>
+    public class SampleMark
+    {
+        public SampleMark(SampleType type, double rssi)
+        {
+            Type = type;
+            Rssi = rssi;
+        }
+
+        public SampleType Type { get; set; }
+
+        public double Rssi { get; set; }
+
+        public double Latitude { get; set; }
+
+        public double Longitude { get; set; }
+
+        public double Altitude { get; set; }
+
+        public int LevelOfConfidence { get; set; }
+
+        public string Timestamp { get; set; }
+    }
 }

@@ -80,7 +80,7 @@ namespace SiteSurvey.View
         {
             if (Options.Instance != null)
             {
-                if (Options.Instance.MeasurementSystem != MEASUREMENT_SYSTEM.Metric)
+                if (Options.Instance.MeasurementSystem != MEASUREMENT_SYSTEM.METRIC)
                 {
                     lvHistory.Columns[5].Text = string.Format(Resources.ALTITUDE_FORMAT, "ft");
                 }
