@@ -104,15 +104,7 @@ namespace Garlevik.Lrrp.Controller
                 }
                 string requestID = RequestID;
                 byte[] mbxml = GetBinarySendImmediateRequest(flags, requestID);
-                bool state1 = LrrpSocket.SendData(mbxml);
-                if (!state1)
-                {
-                    throw new LrrpSocketSendDataException();
-                }
-                // Added only after a successful send, so a failed send leaves no entry. Entries
-                // are never removed, and a repeated id after wraparound makes Add throw.
-                _sentMessages.Add(Convert.ToUInt32(requestID, 16), state);
-                return state1;
+                return SendData(mbxml, requestID, state);
             }
             catch (Exception)
             {
@@ -205,17 +197,39 @@ namespace Garlevik.Lrrp.Controller
                 }
                 string requestID = RequestID;
                 byte[] mbxmlByte = GetBinarySendImmediateRequest(flags, requestID, MessageType.TriggerRequest, trigger + intervalHex);
-                bool state1 = LrrpSocket.SendData(mbxmlByte);
-                if (!state1)
-                {
-                    throw new LrrpSocketSendDataException();
-                }
-                _sentMessages.Add(Convert.ToUInt32(requestID, 16), state);
-                return state1;
+                return SendData(mbxmlByte, requestID, state);
             }
             catch (Exception)
             {
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// Added before the send, so that a reply arriving at once finds it, and removed again
+        /// when the send fails, so a failed send leaves no entry. Entries are never removed
+        /// otherwise, and a repeated id after wraparound makes Add throw.
+        /// </summary>
+        private bool SendData(byte[] mbxml, string requestID, object state)
+        {
+            UInt32 id = Convert.ToUInt32(requestID, 16);
+            _sentMessages.Add(id, state);
+            bool state1 = false;
+            try
+            {
+                state1 = LrrpSocket.SendData(mbxml);
+                if (!state1)
+                {
+                    throw new LrrpSocketSendDataException();
+                }
+                return state1;
+            }
+            finally
+            {
+                if (!state1)
+                {
+                    _sentMessages.Remove(id);
+                }
             }
         }
 

@@ -26,9 +26,9 @@ namespace AcquisitionWinForms
             StatusStrip statusStrip = new StatusStrip();
             statusStrip.Items.Add(statusLabel);
             mainControl.OnStatusUpdated += msg => statusLabel.Text = msg;
+            ClientSize = new Size(mainControl.Width, mainControl.Height + statusStrip.Height);
             Controls.Add(mainControl);
             Controls.Add(statusStrip);
-            ClientSize = new Size(mainControl.Width, mainControl.Height + statusStrip.Height);
             Text = Resources.APPLICATION_NAME;
             KeyPreview = true;
             KeyDown += (sender, e) => SimulateClickEvent?.Invoke(sender, e);
