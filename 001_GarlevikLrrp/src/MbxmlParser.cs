@@ -42,6 +42,7 @@ namespace Garlevik.Lrrp
                     break;
 
                 case (ulong)Constants.LRRP_DOCUMENT_ID.TRIGGERED_REPORT_MESSAGE_NO_DATA_TABLE:
+                    // The same tokens as an immediate report; the report keeps its own document id.
                     report = ParseImmediateReportMessageNoTable(mbxml);
                     break;
 
