@@ -82,7 +82,7 @@ namespace Garlevik.Lrrp
         ConfidenceLevel = 0x04,
         VerticalSpeed = 0x08,
         /// <summary>
-        /// A new flag must take a free bit from 0x20 upward to stay within the byte without
+        /// A new flag must take the one free bit, 0x80, to stay within the byte without
         /// colliding with existing options.
         /// </summary>
         HorizontalSpeed= 0x10,

@@ -56,7 +56,7 @@ namespace SiteSurvey
                     hemis = value < 0 ? " W" : " E";
                 }
             }
-            string converted = string.Concat(sign ? hours : Math.Abs(hours), "° ", minutes, "' ", DoubleToStr(seconds, 2), "\"", hemis);
+            string converted = string.Concat(sign && value < 0 ? "-" : "", Math.Abs(hours), "° ", minutes, "' ", DoubleToStr(seconds, 2), "\"", hemis);
             return converted;
         }
 

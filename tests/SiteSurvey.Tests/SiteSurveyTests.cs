@@ -197,6 +197,7 @@ namespace SiteSurvey.Tests
             Assert.Equal("-33° 30' 0\"", Util.DegreeToDegreeMinSec(-33.5, true, true));
             Assert.Equal("33° 30' 0\" S", Util.DegreeToDegreeMinSec(-33.5, true, false));
             Assert.Equal("151° 15' 36\" E", Util.DegreeToDegreeMinSec(151.26, false, false));
+            Assert.Equal("-0° 7' 28.65\"", Util.DegreeToDegreeMinSec(-0.124625, false, true));
         }
     }
 }
