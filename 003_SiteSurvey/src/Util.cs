@@ -39,7 +39,7 @@ namespace SiteSurvey
         public static string DegreeToDegreeMinSec(double value, bool isLatitude, bool sign)
         {
             TimeSpan ts = TimeSpan.FromHours(Math.Abs(value));
-            int hours = (int)(Math.Sign(value) * Math.Floor(ts.TotalHours));
+            int hours = (int)Math.Floor(ts.TotalHours);
             int minutes = ts.Minutes;
             // Seconds keep only millisecond precision from the TimeSpan and are then rounded to 2
             // decimals.
@@ -56,7 +56,7 @@ namespace SiteSurvey
                     hemis = value < 0 ? " W" : " E";
                 }
             }
-            string converted = string.Concat(sign && value < 0 ? "-" : "", Math.Abs(hours), "° ", minutes, "' ", DoubleToStr(seconds, 2), "\"", hemis);
+            string converted = string.Concat(sign && value < 0 ? "-" : "", hours, "° ", minutes, "' ", DoubleToStr(seconds, 2), "\"", hemis);
             return converted;
         }
 
