@@ -14,8 +14,6 @@ namespace Garlevik.Lrrp
         public delegate void ErrorDelegate(Int32 result);
         public delegate void ResponseDelegate(LrrpReport lrrpReport, object state);
 
-        private event ResponseDelegate OnImmediateRequest;
-        private event ResponseDelegate OnTriggerRequest;
         private event ErrorDelegate OnError;
         
         /// <summary>
@@ -40,7 +38,16 @@ namespace Garlevik.Lrrp
         public void Connect(string ip)
         {
             // Port 4001 is the default for both the local bind and the remote radio.
-            Connect(IPAddress.Parse(ip), 4001);
+            IPAddress address;
+            if (IPAddress.TryParse(ip, out address))
+            {
+                Connect(address, 4001);
+            }
+            else
+            {
+                // A malformed address is a connect failure like any other.
+                OnError(-1);
+            }
         }
 
         public void Connect(IPAddress ip)
@@ -88,10 +95,9 @@ namespace Garlevik.Lrrp
                 {
                     throw new LrrpInvalidParameterException();
                 }
-                // Replaces, rather than adds to, the callback, so only the last caller's callback
-                // gets immediate reports.
-                OnImmediateRequest = callback;
-                result = LrrpController.Instance.SendImmediateRequest(flags, state);
+                // The callback goes with its request, so each report reaches the callback that
+                // asked for it.
+                result = LrrpController.Instance.SendImmediateRequest(flags, Tuple.Create(this, callback, state));
             }
             catch (LrrpException le)
             {
@@ -121,10 +127,8 @@ namespace Garlevik.Lrrp
                 {
                     throw new LrrpInvalidParameterException();
                 }
-                // Replaces the callback as SendImmediateRequest does; each triggered report goes
-                // to the last callback given.
-                OnTriggerRequest = callback;
-                result = LrrpController.Instance.SendTriggerRequest(interval, flags, state);
+                // As in SendImmediateRequest, each triggered report goes to its request's callback.
+                result = LrrpController.Instance.SendTriggerRequest(interval, flags, Tuple.Create(this, callback, state));
             }
             catch (LrrpException le)
             {
@@ -150,9 +154,11 @@ namespace Garlevik.Lrrp
         {
             try
             {
-                if (OnImmediateRequest != null)
+                // Every Lrrp hears every report; only the one that sent the request answers it.
+                Tuple<Lrrp, ResponseDelegate, object> request = (Tuple<Lrrp, ResponseDelegate, object>)state;
+                if (request.Item1 == this)
                 {
-                    OnImmediateRequest(lrrpReport, state);
+                    request.Item2(lrrpReport, request.Item3);
                 }
             }
             catch (Exception)
@@ -163,9 +169,10 @@ namespace Garlevik.Lrrp
 
         private void ResponseTriggerRequest(LrrpReport lrrpReport, object state)
         {
-            if (OnTriggerRequest != null)
+            Tuple<Lrrp, ResponseDelegate, object> request = (Tuple<Lrrp, ResponseDelegate, object>)state;
+            if (request.Item1 == this)
             {
-                OnTriggerRequest(lrrpReport, state);
+                request.Item2(lrrpReport, request.Item3);
             }
         }
 

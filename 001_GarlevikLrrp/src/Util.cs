@@ -129,11 +129,11 @@ namespace Garlevik.Lrrp
             UInt32 multiplier = 0;
             multiplier = multiplier + UintvarToUint(buf, index + totalBytes, out value2);
             totalBytes = totalBytes + multiplier;
-            // The fraction is added to the magnitude and the sign reapplied afterwards, so -3 with
-            // fraction 0.5 gives -3.5, not -2.5. An integer part of 0 has sign 0, so the whole
-            // value becomes 0.
+            // The fraction is added to the magnitude and the sign, bit 6 of the first byte,
+            // reapplied afterwards, so -3 with fraction 0.5 gives -3.5, not -2.5, and -0 with
+            // fraction 0.5 gives -0.5.
             value = Math.Abs((float)value1) + (float)value2 / (float)Math.Pow(128d, multiplier);
-            value = value * Math.Sign(value1);
+            value = value * (BitField(buf[index], 6, 6) == 1 ? -1 : 1);
             return totalBytes;
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Garlevik.Lrrp;
 using Garlevik.Lrrp.Model;
 using RadioStandIn;
@@ -15,15 +16,23 @@ namespace SiteSurvey.Tests
         [Fact]
         public void ImmediateRequestComesBackWithWhatThePeerEncoded()
         {
-            Radio radio = StandIn.Start("127.0.0.5", "45, -90, 120.5, -80");
             BlockingCollection<Tuple<LrrpReport, object>> replies = new BlockingCollection<Tuple<LrrpReport, object>>();
+            BlockingCollection<object> others = new BlockingCollection<object>();
             Lrrp lrrp = new Lrrp(error => { });
+            lrrp.Connect("127.0.0.5");
+            // Nothing listens yet: the ICMP unreachable that comes back must not end the receiving.
+            Assert.True(lrrp.SendImmediateRequest(RequestFlags.AllElements, (report, state) => { }, null));
+            Thread.Sleep(200);
+            Radio radio = StandIn.Start("127.0.0.5", "45, -90, 120.5, -80");
             try
             {
-                lrrp.Connect("127.0.0.5");
                 Assert.True(lrrp.SendImmediateRequest(RequestFlags.AllElements, (report, state) => replies.Add(Tuple.Create(report, state)), "state"));
+                Assert.True(lrrp.SendImmediateRequest(RequestFlags.AllElements, (report, state) => others.Add(state), "other"));
                 Tuple<LrrpReport, object> reply;
+                object other;
                 Assert.True(replies.TryTake(out reply, 3000));
+                Assert.True(others.TryTake(out other, 3000));
+                Assert.Equal("other", other);
                 LrrpImmediateReport immediate = Assert.IsType<LrrpImmediateReport>(reply.Item1);
                 Assert.Equal("state", reply.Item2);
                 Assert.Equal(45, immediate.Latitude, 6);
@@ -143,6 +152,10 @@ namespace SiteSurvey.Tests
             Assert.Equal(2.5, report.Radius, 9);
             Assert.Equal(-3.5, report.Altitude, 9);
             Assert.Equal(50, report.LevelOfConfidence);
+
+            float altitude;
+            Garlevik.Lrrp.Util.SfloatvarToFloat(new byte[] { 0x40, 0x40 }, 0, out altitude);
+            Assert.Equal(-0.5f, altitude);
 
             ulong value;
             Assert.Equal(3u, Garlevik.Lrrp.Util.UintvarToUint(new byte[] { 0x81, 0x80, 0x05 }, 0, out value));

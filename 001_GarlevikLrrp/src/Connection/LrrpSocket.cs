@@ -41,8 +41,9 @@ namespace Garlevik.Lrrp.Connection
             get 
             {
                 // Connected on UDP only means a default remote endpoint is set, not that the radio
-                // answered.
-                return _udpSocket != null && _udpSocket.Client != null && _udpSocket.Client.Connected; 
+                // answered. Client.Connected is not asked: a receive error such as an ICMP
+                // unreachable clears it, though the socket still sends and receives.
+                return _udpSocket != null && _udpSocket.Client != null; 
             }
         }
 
@@ -153,14 +154,22 @@ namespace Garlevik.Lrrp.Connection
                     }
                 }
             }
+            catch (SocketException)
+            {
+                // A receive error, such as an ICMP unreachable after a send, ends only this
+                // receive: the next one is queued while the socket is open.
+                lock (lockThis)
+                {
+                    if (_udpSocket != null && _udpSocket.Client != null)
+                    {
+                        _udpSocket.BeginReceive(new AsyncCallback(ReceiveDataCallback), null);
+                    }
+                }
+            }
             catch (Exception)
             {
-                // Any failure, including EndReceive on a closed socket, closes the socket and ends
-                // the receive loop without telling the caller.
-                if (_udpSocket != null && _udpSocket.Client != null)
-                {
-                    _udpSocket.Close();
-                }                
+                // An error from the handler leaves the socket open, its next receive already
+                // queued; a closed socket ends the loop.
             } 
         }
 

@@ -208,12 +208,16 @@ namespace Garlevik.Lrrp.Controller
         /// <summary>
         /// Added before the send, so that a reply arriving at once finds it, and removed again
         /// when the send fails, so a failed send leaves no entry. Entries are never removed
-        /// otherwise, and a repeated id after wraparound makes Add throw.
+        /// otherwise, and a repeated id after wraparound makes Add throw. The table is locked,
+        /// as the receive thread reads it.
         /// </summary>
         private bool SendData(byte[] mbxml, string requestID, object state)
         {
             UInt32 id = Convert.ToUInt32(requestID, 16);
-            _sentMessages.Add(id, state);
+            lock (_sentMessages)
+            {
+                _sentMessages.Add(id, state);
+            }
             bool state1 = false;
             try
             {
@@ -228,7 +232,10 @@ namespace Garlevik.Lrrp.Controller
             {
                 if (!state1)
                 {
-                    _sentMessages.Remove(id);
+                    lock (_sentMessages)
+                    {
+                        _sentMessages.Remove(id);
+                    }
                 }
             }
         }
@@ -249,11 +256,14 @@ namespace Garlevik.Lrrp.Controller
                     object state = null; ;
                     // The table is not removed from after lookup, so a repeated reply with the
                     // same id is delivered again.
-                    if(!_sentMessages.ContainsKey(lrrpReport.RequestID))
+                    lock (_sentMessages)
                     {
-                        throw new LrrpMessageNotFoundException();
+                        if(!_sentMessages.ContainsKey(lrrpReport.RequestID))
+                        {
+                            throw new LrrpMessageNotFoundException();
+                        }
+                        state = _sentMessages[lrrpReport.RequestID];
                     }
-                    state = _sentMessages[lrrpReport.RequestID];
                     // Triggered reports go to the trigger callback, immediate reports to the
                     // immediate one.
                     if (lrrpReport.DocumentId == (ulong)Constants.LRRP_DOCUMENT_ID.TRIGGERED_REPORT_MESSAGE_NO_DATA_TABLE)
