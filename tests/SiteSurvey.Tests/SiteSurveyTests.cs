@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using RadioStandIn;
 using SiteSurvey.Controller;
@@ -95,6 +96,30 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void ARssiReplyAfterTheTimeoutRecordsNothing()
+        {
+            Connect("40.5, -3.25, 650, -91.5");
+            BlockingCollection<int> errors = new BlockingCollection<int>();
+            XcmpController.XcmpErrorDelegate onError = errors.Add;
+            XcmpController.Instance.OnError += onError;
+            // The stand-in answers RSSI under the lock of its track: holding it holds the answer back.
+            object track = typeof(Radio).GetField("_track", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_radio);
+            int error;
+            lock (track)
+            {
+                XcmpController.Instance.RequestRSSIStatus(SampleType.Site, true);
+                Assert.True(errors.TryTake(out error, 7000));
+            }
+            XcmpController.Instance.OnError -= onError;
+
+            Assert.Equal(Constants.XNL_XCMP_RESPONSE_TIME_EXCEEDED, error);
+            SampleMark late;
+            Assert.False(_samples.TryTake(out late, 2000));
+            Assert.Empty(XcmpController.Instance.CollectedMarks);
+            Sample(SampleType.RSSI, true);
+        }
+
+        [Fact]
         public void IndoorSampleWithoutGpsHasNoPosition()
         {
             Options.Instance.IndoorSurvey = true;
@@ -161,11 +186,13 @@ namespace SiteSurvey.Tests
         [Fact]
         public void SavesCsvWithARowPerSample()
         {
-            string[] lines = Save(Constants.OUTPUT_FORMAT.CSV).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = Save(Constants.OUTPUT_FORMAT.CSV).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
             Assert.Equal("Time,Type,Latitude,Longitude,Alt. (m),GPS Conf. Level (%),RSSI (dBm)", lines[0]);
             Assert.Equal("01/02/2026 10:00:00,Site,-33° 30' 0\",151° 15' 0\",12,0,-95", lines[1]);
-            Assert.Equal(4, lines.Length);
+            // Four records, each ending in a line break, and no blank line between them.
+            Assert.Equal(5, lines.Length);
+            Assert.Equal("", lines[4]);
         }
 
         [Fact]

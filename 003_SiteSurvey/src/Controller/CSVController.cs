@@ -48,41 +48,42 @@ namespace SiteSurvey.Controller
                 filename = string.Format("{0}{1}.csv", fullPath, DateTime.Now.ToString("yyyyMMddHHmmss"));
                 if (!string.IsNullOrEmpty(filename))
                 {
-                    StreamWriter file = new StreamWriter(filename, false, System.Text.Encoding.UTF8);
-                    StringBuilder sb = new StringBuilder();
-                    sb.Append("Time");
-                    sb.Append(",Type");
-                    sb.Append(",Latitude");
-                    sb.Append(",Longitude");
-                    // The altitude unit in the header follows the current option. It is assumed to
-                    // match the unit the altitudes were stored in when they were collected.
-                    string measurement = Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.METRIC ? "m" : "ft";
-                    sb.Append(string.Format(",Alt. ({0})", measurement));
-                    sb.Append(",GPS Conf. Level (%)");
-                    sb.Append(",RSSI (dBm)\r\n");
-                    file.WriteLine(sb.ToString());
-                    foreach (SampleMark item in marks)
+                    using (StreamWriter file = new StreamWriter(filename, false, System.Text.Encoding.UTF8))
                     {
-                        StringBuilder aux = new StringBuilder();
+                        StringBuilder sb = new StringBuilder();
+                        sb.Append("Time");
+                        sb.Append(",Type");
+                        sb.Append(",Latitude");
+                        sb.Append(",Longitude");
+                        // The altitude unit in the header follows the current option. It is assumed to
+                        // match the unit the altitudes were stored in when they were collected.
+                        string measurement = Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.METRIC ? "m" : "ft";
+                        sb.Append(string.Format(",Alt. ({0})", measurement));
+                        sb.Append(",GPS Conf. Level (%)");
+                        sb.Append(",RSSI (dBm)\r\n");
+                        file.Write(sb.ToString());
+                        foreach (SampleMark item in marks)
+                        {
+                            StringBuilder aux = new StringBuilder();
 
-                        double alt = item.Altitude;
-                        // With the SIGNAL option the hemisphere comes from a leading minus sign.
-                        // Otherwise an N/S or E/W suffix is used.
-                        string lat = Util.DegreeToDegreeMinSec(item.Latitude, true, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
-                        string lon = Util.DegreeToDegreeMinSec(item.Longitude, false, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
+                            double alt = item.Altitude;
+                            // With the SIGNAL option the hemisphere comes from a leading minus sign.
+                            // Otherwise an N/S or E/W suffix is used.
+                            string lat = Util.DegreeToDegreeMinSec(item.Latitude, true, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
+                            string lon = Util.DegreeToDegreeMinSec(item.Longitude, false, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
 
-                        aux.Append(item.Timestamp);
-                        // SampleType.Site is 0, so only Site marks are labelled "Site" and every
-                        // other type is written as "RSSI".
-                        aux.Append("," + (item.Type == 0 ? "Site" : "RSSI"));
-                        aux.Append("," + lat);
-                        aux.Append("," + lon);
-                        aux.Append("," + string.Concat(alt));
-                        aux.Append("," + string.Concat(item.LevelOfConfidence));
-                        aux.Append("," + string.Concat(item.Rssi, "\r\n"));
-                        file.WriteLine(aux.ToString());
+                            aux.Append(item.Timestamp);
+                            // SampleType.Site is 0, so only Site marks are labelled "Site" and every
+                            // other type is written as "RSSI".
+                            aux.Append("," + (item.Type == 0 ? "Site" : "RSSI"));
+                            aux.Append("," + lat);
+                            aux.Append("," + lon);
+                            aux.Append("," + string.Concat(alt));
+                            aux.Append("," + string.Concat(item.LevelOfConfidence));
+                            aux.Append("," + string.Concat(item.Rssi, "\r\n"));
+                            file.Write(aux.ToString());
+                        }
                     }
-                    file.Close();
                 }
                 else
                 {

@@ -114,7 +114,6 @@ namespace SiteSurvey.Controller
                     }
 
                     _gpxWriter.Flush();
-                    _gpxWriter.Close();
                 }
                 else
                 {
@@ -124,6 +123,14 @@ namespace SiteSurvey.Controller
             catch (Exception e)
             {
                 throw e;
+            }
+            finally
+            {
+                // Closed on failure too, so that the file is not left open.
+                if (_gpxWriter != null)
+                {
+                    _gpxWriter.Close();
+                }
             }
 
             return filename;

@@ -38,33 +38,34 @@ namespace SiteSurvey.Controller
             bool signal = Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL;
             string unit = Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.ENGLISH ? "ft" : "m";
             string filename = fullPath + DateTime.Now.ToString("yyyyMMddHHmmss") + ".kml";
-            XmlTextWriter kmlWriter = new XmlTextWriter(filename.Trim(), System.Text.Encoding.UTF8);
-            kmlWriter.WriteStartDocument();
-            kmlWriter.WriteStartElement("kml", "http://www.opengis.net/kml/2.2");
-            kmlWriter.WriteStartElement("Document");
-            foreach (var item in marks.Where(sample => (sample.Latitude != 0 || sample.Longitude != 0)))
+            using (XmlTextWriter kmlWriter = new XmlTextWriter(filename.Trim(), System.Text.Encoding.UTF8))
             {
-                kmlWriter.WriteStartElement("Placemark");
-                kmlWriter.WriteElementString("name", Util.DoubleToStr(item.Rssi, 5) + " dBm");
-                kmlWriter.WriteElementString("description", string.Format("{0}: {1} dBm<br />Latitude: {2}<br />Longitude: {3}<br />Altitude: {4} {5}<br />GPS Confidence Level: {6} %<br />",
-                    item.Type == SampleType.Site ? "Site" : "RSSI", Util.DoubleToStr(item.Rssi, 5),
-                    Util.DegreeToDegreeMinSec(item.Latitude, true, signal), Util.DegreeToDegreeMinSec(item.Longitude, false, signal),
-                    Util.DoubleToStr(item.Altitude, 2), unit, item.LevelOfConfidence));
-                kmlWriter.WriteStartElement("Style");
-                kmlWriter.WriteStartElement("IconStyle");
-                kmlWriter.WriteStartElement("Icon");
-                kmlWriter.WriteElementString("href", GPXController.Instance.GetWayPointIcon(item));
-                kmlWriter.WriteEndElement();
-                kmlWriter.WriteEndElement();
-                kmlWriter.WriteEndElement();
-                kmlWriter.WriteStartElement("Point");
-                // KML coordinates are longitude, latitude, altitude.
-                kmlWriter.WriteElementString("coordinates", string.Join(",", Util.DoubleToStr(item.Longitude, 10), Util.DoubleToStr(item.Latitude, 10), Util.DoubleToStr(item.Altitude, 3)));
-                kmlWriter.WriteEndElement();
-                kmlWriter.WriteEndElement();
+                kmlWriter.WriteStartDocument();
+                kmlWriter.WriteStartElement("kml", "http://www.opengis.net/kml/2.2");
+                kmlWriter.WriteStartElement("Document");
+                foreach (var item in marks.Where(sample => (sample.Latitude != 0 || sample.Longitude != 0)))
+                {
+                    kmlWriter.WriteStartElement("Placemark");
+                    kmlWriter.WriteElementString("name", Util.DoubleToStr(item.Rssi, 5) + " dBm");
+                    kmlWriter.WriteElementString("description", string.Format("{0}: {1} dBm<br />Latitude: {2}<br />Longitude: {3}<br />Altitude: {4} {5}<br />GPS Confidence Level: {6} %<br />",
+                        item.Type == SampleType.Site ? "Site" : "RSSI", Util.DoubleToStr(item.Rssi, 5),
+                        Util.DegreeToDegreeMinSec(item.Latitude, true, signal), Util.DegreeToDegreeMinSec(item.Longitude, false, signal),
+                        Util.DoubleToStr(item.Altitude, 2), unit, item.LevelOfConfidence));
+                    kmlWriter.WriteStartElement("Style");
+                    kmlWriter.WriteStartElement("IconStyle");
+                    kmlWriter.WriteStartElement("Icon");
+                    kmlWriter.WriteElementString("href", GPXController.Instance.GetWayPointIcon(item));
+                    kmlWriter.WriteEndElement();
+                    kmlWriter.WriteEndElement();
+                    kmlWriter.WriteEndElement();
+                    kmlWriter.WriteStartElement("Point");
+                    // KML coordinates are longitude, latitude, altitude.
+                    kmlWriter.WriteElementString("coordinates", string.Join(",", Util.DoubleToStr(item.Longitude, 10), Util.DoubleToStr(item.Latitude, 10), Util.DoubleToStr(item.Altitude, 3)));
+                    kmlWriter.WriteEndElement();
+                    kmlWriter.WriteEndElement();
+                }
+                kmlWriter.WriteEndDocument();
             }
-            kmlWriter.WriteEndDocument();
-            kmlWriter.Close();
             return filename;
         }
     }

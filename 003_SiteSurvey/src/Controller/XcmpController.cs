@@ -109,6 +109,15 @@ namespace SiteSurvey.Controller
                     this.OnRssiResult = null;
                 }
             }
+
+            /// <summary>
+            /// Stops listening, so a request that was given up takes no later reply.
+            /// </summary>
+            public void Cancel()
+            {
+                this._XCMPConnection.OnRssiResult -= new Garlevik.Xcmp.XcmpRssiDelegate(HandlerOnRSSIResponse);
+                this.OnRssiResult = null;
+            }
         }
 
         public delegate void XcmpConnectionDelegate();
@@ -123,6 +132,7 @@ namespace SiteSurvey.Controller
         private IXcmp _xcmpConnection;
         private System.Timers.Timer _timeout;
         private Thread _requestRssiThread;
+        private ObjectRequest _rssiRequest;
         private string _path = string.Empty;
         private string _filename = string.Empty;
         private SampleMark _sample;
@@ -204,7 +214,6 @@ namespace SiteSurvey.Controller
             this._timeout.Elapsed -= XCMPtimeout_Elapsed;
             this._timeout.Elapsed -= LRRPtimeout_Elapsed;
             this._timeout.Stop();
-            this._timeout.Close();
             // An error is reported only while a sample is pending, and the flag is cleared so it
             // is reported once.
             if (OnError != null && this._waitForResponse)
@@ -229,7 +238,6 @@ namespace SiteSurvey.Controller
                         this._xcmpConnection.Disconnect();
                     }
                     this._timeout.Stop();
-                    this._timeout.Close();
                     this._timeout.Elapsed -= LRRPtimeout_Elapsed;
                     this._timeout.Elapsed -= XCMPtimeout_Elapsed;
                     DestroyThreadRssi();
@@ -260,7 +268,7 @@ namespace SiteSurvey.Controller
             {
                 // The flow is: XCMP RSSI (5 s timeout), then HandlerOnRSSI, then LRRP position (3
                 // s timeout), then OnLrrpResponse or LRRPtimeout_Elapsed.
-                ObjectRequest objReq = new ObjectRequest(state, HandlerSendStatusResponse, this._xcmpConnection, noKeyUp);
+                ObjectRequest objReq = this._rssiRequest = new ObjectRequest(state, HandlerSendStatusResponse, this._xcmpConnection, noKeyUp);
                 objReq.OnRssiResult += new XcmpRssiDelegate(HandlerOnRSSI);
                 this._requestRssiThread = new Thread(new ThreadStart(objReq.RequestRSSIStatus));
 
@@ -351,6 +359,10 @@ namespace SiteSurvey.Controller
                     this._requestRssiThread.Abort();
                 }
                 this._requestRssiThread = null;
+                if (this._rssiRequest != null)
+                {
+                    this._rssiRequest.Cancel();
+                }
             }
             catch (Exception) { }
         }
@@ -362,7 +374,8 @@ namespace SiteSurvey.Controller
         {
             this._timeout.Elapsed -= XCMPtimeout_Elapsed;
             this._timeout.Stop();
-            this._timeout.Close();
+            // The sample is given up, so a late reply records nothing.
+            this._waitForResponse = false;
             DestroyThreadRssi();
             if (OnError != null)
             {
@@ -377,31 +390,33 @@ namespace SiteSurvey.Controller
         {
             this._timeout.Elapsed -= LRRPtimeout_Elapsed;
             this._timeout.Stop();
-            this._timeout.Close();
             DestroyThreadRssi();
 
             // The flag guards against a response that arrives after the timeout has already
-            // handled this sample.
-            if (this._waitForResponse)
+            // handled this sample; the lock keeps the two from both taking it.
+            lock (this._collectedPoints)
             {
-                this._waitForResponse = false;
-                if (Options.Instance.IndoorSurvey)
+                if (this._waitForResponse)
                 {
-                    // If the site survey is for Indoor sites, then don't get coordinates from LRRP,
-                    // So, set an empty point and add it to collected points list.
-                    this._sample.Timestamp = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
-                    this._collectedPoints.Add(this._sample);
+                    this._waitForResponse = false;
+                    if (Options.Instance.IndoorSurvey)
+                    {
+                        // If the site survey is for Indoor sites, then don't get coordinates from LRRP,
+                        // So, set an empty point and add it to collected points list.
+                        this._sample.Timestamp = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                        this._collectedPoints.Add(this._sample);
 
-                    if (OnRssiResult != null)
-                    {
-                        OnRssiResult.Invoke(this._sample, this._sample.Type);
+                        if (OnRssiResult != null)
+                        {
+                            OnRssiResult.Invoke(this._sample, this._sample.Type);
+                        }
                     }
-                }
-                else
-                {
-                    if (OnError != null)
+                    else
                     {
-                        OnError.Invoke(Constants.XNL_XCMP_RESPONSE_TIME_EXCEEDED);
+                        if (OnError != null)
+                        {
+                            OnError.Invoke(Constants.XNL_XCMP_RESPONSE_TIME_EXCEEDED);
+                        }
                     }
                 }
             }
@@ -411,6 +426,11 @@ namespace SiteSurvey.Controller
         {
             if (status == Garlevik.Xnl.SendStatus.Failed)
             {
+                // The request is given up as on a timeout, whose error would otherwise follow.
+                this._timeout.Elapsed -= XCMPtimeout_Elapsed;
+                this._timeout.Stop();
+                this._waitForResponse = false;
+                this._rssiRequest.Cancel();
                 if (OnError != null)
                 {
                     OnError.Invoke(Constants.XNL_XCMP_RESPONSE_TIME_EXCEEDED);
@@ -428,7 +448,6 @@ namespace SiteSurvey.Controller
                 // Timeout xcmp
                 this._timeout.Elapsed -= XCMPtimeout_Elapsed;
                 this._timeout.Stop();
-                this._timeout.Close();
 
                 // The request state must be a SampleType. Any other state ends in the no-reply
                 // error.
@@ -467,34 +486,36 @@ namespace SiteSurvey.Controller
             {
                 this._timeout.Elapsed -= LRRPtimeout_Elapsed;
                 this._timeout.Stop();
-                this._timeout.Close();
 
-                if (this._xcmpConnection.IsXCMPConnected() && this._waitForResponse)
+                lock (this._collectedPoints)
                 {
-                    this._waitForResponse = false;
-                    LrrpImmediateReport lrrp = (LrrpImmediateReport)report;
-                    double altitude = lrrp.Altitude;
-                    if (Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.ENGLISH)
+                    if (this._xcmpConnection.IsXCMPConnected() && this._waitForResponse)
                     {
-                        // Altitude is stored in feet when the ENGLISH system is selected, and the
-                        // CSV header follows the same option.
-                        altitude = Util.MeterToFeet(lrrp.Altitude);
-                    }
-                    this._sample.Altitude = altitude;
-                    this._sample.Timestamp = Options.Instance.TimestampFrom == TIMESTAMP_FROM.COMPUTER ? DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") : lrrp.InfoTime.ToString("MM/dd/yyyy HH:mm:ss");
-                    // Timestamps have one-second resolution. A reply carrying the same time as the
-                    // last stored point is dropped as a duplicate. In that case no point is added
-                    // and no event is raised.
-                    if (this._collectedPoints.Count > 0 && this._collectedPoints[this._collectedPoints.Count - 1].Timestamp.Equals(this._sample.Timestamp))
-                        return;
-                    this._sample.Latitude = lrrp.Latitude;
-                    this._sample.Longitude = lrrp.Longitude;
-                    this._sample.LevelOfConfidence = lrrp.LevelOfConfidence;
-                    this._collectedPoints.Add(this._sample);
+                        this._waitForResponse = false;
+                        LrrpImmediateReport lrrp = (LrrpImmediateReport)report;
+                        double altitude = lrrp.Altitude;
+                        if (Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.ENGLISH)
+                        {
+                            // Altitude is stored in feet when the ENGLISH system is selected, and the
+                            // CSV header follows the same option.
+                            altitude = Util.MeterToFeet(lrrp.Altitude);
+                        }
+                        this._sample.Altitude = altitude;
+                        this._sample.Timestamp = Options.Instance.TimestampFrom == TIMESTAMP_FROM.COMPUTER ? DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") : lrrp.InfoTime.ToString("MM/dd/yyyy HH:mm:ss");
+                        // Timestamps have one-second resolution. A reply carrying the same time as the
+                        // last stored point is dropped as a duplicate. In that case no point is added
+                        // and no event is raised.
+                        if (this._collectedPoints.Count > 0 && this._collectedPoints[this._collectedPoints.Count - 1].Timestamp.Equals(this._sample.Timestamp))
+                            return;
+                        this._sample.Latitude = lrrp.Latitude;
+                        this._sample.Longitude = lrrp.Longitude;
+                        this._sample.LevelOfConfidence = lrrp.LevelOfConfidence;
+                        this._collectedPoints.Add(this._sample);
 
-                    if (OnRssiResult != null)
-                    {
-                        OnRssiResult.Invoke(this._sample, state);
+                        if (OnRssiResult != null)
+                        {
+                            OnRssiResult.Invoke(this._sample, state);
+                        }
                     }
                 }
             }
@@ -512,7 +533,6 @@ namespace SiteSurvey.Controller
             this._timeout.Elapsed -= XCMPtimeout_Elapsed;
             this._timeout.Elapsed -= LRRPtimeout_Elapsed;
             this._timeout.Stop();
-            this._timeout.Close();
             if (OnError != null)
             {
                 OnError.Invoke((int)error);

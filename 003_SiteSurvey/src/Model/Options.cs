@@ -204,10 +204,12 @@ namespace SiteSurvey.Model
             // A missing or empty file leaves Instance as it was, which may be null.
             if (File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Resources.OPTIONS_FILE)))
             {
-                TextReader textReader = new StreamReader(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Resources.OPTIONS_FILE));
-                if (textReader.Peek() != -1)
-                    Instance = (Options)deserializer.Deserialize(textReader);
-                textReader.Close();
+                // Closed also when the file can't be read as settings.
+                using (TextReader textReader = new StreamReader(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Resources.OPTIONS_FILE)))
+                {
+                    if (textReader.Peek() != -1)
+                        Instance = (Options)deserializer.Deserialize(textReader);
+                }
             }
         }
     }

@@ -71,7 +71,7 @@ namespace SiteSurvey.View
                 }
                 else
                 {
-                    RequestConnectionsStop();
+                    RequestStop();
                 }
             }
         }
@@ -411,7 +411,7 @@ namespace SiteSurvey.View
                                 MessageBox.Show(this, string.Format(Resources.MESSAGE_INFO_FILE_SAVED, fileName), Resources.APPLICATION_NAME, MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                     }
-                    else
+                    else if (!string.IsNullOrEmpty(fileName))
                     {
                         if (discardedMarks > 1)
                         {
@@ -428,9 +428,9 @@ namespace SiteSurvey.View
             {
                 MessageBox.Show(this, Resources.ERROR_UNABLE_TO_CREATE_FILE_HISTORY, Resources.APPLICATION_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch (Exception )
+            catch (Exception ex)
             {
-
+                MessageBox.Show(this, ex.Message, Resources.APPLICATION_NAME, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -569,11 +569,9 @@ namespace SiteSurvey.View
                     string levelOfConfidence = string.Empty;
 
                     // A new row is added only when the list is empty or the last row's timestamp
-                    // differs from the sample's, to skip a repeated reply. Note that
-                    // ListViewSubItem.ToString() wraps the text, so compare against
-                    // SubItems[1].Text if this check is changed.
+                    // differs from the sample's, to skip a repeated reply.
                     if (lvHistory.Items == null || lvHistory.Items.Count <= 0 ||
-                        !lvHistory.Items[lvHistory.Items.Count - 1].SubItems[1].ToString().Equals(sample.Timestamp))
+                        !lvHistory.Items[lvHistory.Items.Count - 1].SubItems[1].Text.Equals(sample.Timestamp))
                     {
                         // A zero latitude or longitude is treated as no GPS fix. The position
                         // columns are then left blank, while the RSSI is still shown.
