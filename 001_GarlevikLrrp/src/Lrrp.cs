@@ -41,18 +41,18 @@ namespace Garlevik.Lrrp
             IPAddress address;
             if (IPAddress.TryParse(ip, out address))
             {
-                Connect(address, 4001);
+                Connect(address, Constants.LRRP_PORT);
             }
             else
             {
                 // A malformed address is a connect failure like any other.
-                OnError(-1);
+                OnError((int)Constants.LRRP_ERROR_CODE.CONNECTION_ERROR);
             }
         }
 
         public void Connect(IPAddress ip)
         {
-            Connect(ip, 4001);
+            Connect(ip, Constants.LRRP_PORT);
         }
 
         public void Connect(IPAddress ip, int port)
@@ -66,7 +66,7 @@ namespace Garlevik.Lrrp
                 if (OnError != null)
                 {
                     // Any connect failure is reduced to -1; the original exception is dropped.
-                    OnError(-1);
+                    OnError((int)Constants.LRRP_ERROR_CODE.CONNECTION_ERROR);
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace Garlevik.Lrrp
             {
                 // Unlike Connect, this does not check OnError for null, though the constructor
                 // ensures it is set.
-                OnError(-1);
+                OnError((int)Constants.LRRP_ERROR_CODE.CONNECTION_ERROR);
             }
         }
 
@@ -105,8 +105,8 @@ namespace Garlevik.Lrrp
             }
             catch (Exception)
             {
-                // Code -490 marks an unexpected non-Lrrp failure while sending.
-                error = -490;
+                // SEND_IMMEDIATE_REQUEST_ERROR marks an unexpected non-Lrrp failure while sending.
+                error = (int)Constants.LRRP_ERROR_CODE.SEND_IMMEDIATE_REQUEST_ERROR;
             }
             // Errors are reported through the delegate and the method returns false; nothing is
             // thrown to the caller.
@@ -136,7 +136,7 @@ namespace Garlevik.Lrrp
             }
             catch (Exception)
             {
-                error = -490;
+                error = (int)Constants.LRRP_ERROR_CODE.SEND_IMMEDIATE_REQUEST_ERROR;
             }
             if (OnError != null && error != 0)
             {

@@ -133,8 +133,7 @@ namespace Garlevik.Lrrp
                     // Confidence is one unsigned byte, so 0 to 255.
                     case (ulong)Constants.LRRP_REPORT_TOKEN.LEVEL_CONFIDENCE:
                         EnsureBytesAvailable(mbxml, index, 1);
-                        int confidence = mbxml[index++];
-                        immediateReport.LevelOfConfidence = confidence;
+                        immediateReport.LevelOfConfidence = mbxml[index++];
                         break;
                 }
             }
@@ -202,7 +201,7 @@ namespace Garlevik.Lrrp
                 }
                 else
                 {
-                    lat = (lat << (8 * 1)) | mbxml[index];
+                    lat = (lat << 8) | mbxml[index];
                 }
 
                 index++;
@@ -225,7 +224,7 @@ namespace Garlevik.Lrrp
                     isNegative = mbxml[index] >= 128;
                 }
                 
-                lon = (lon << (8 * 1)) | mbxml[index];
+                lon = (lon << 8) | mbxml[index];
 
                 index++;
             }

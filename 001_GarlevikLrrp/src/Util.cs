@@ -111,10 +111,8 @@ namespace Garlevik.Lrrp
             value = 0;
             UInt64 value1 = 0;
             UInt64 value2 = 0;
-            UInt32 totalBytes = 0;
-            totalBytes = totalBytes + UintvarToUint(buf, index, out value1);
-            UInt32 multiplier = 0;
-            multiplier = multiplier + UintvarToUint(buf, index + totalBytes, out value2);
+            UInt32 totalBytes = UintvarToUint(buf, index, out value1);
+            UInt32 multiplier = UintvarToUint(buf, index + totalBytes, out value2);
             totalBytes = totalBytes + multiplier;
             value = (float)value1 + (float)value2 / (float)Math.Pow(128d, multiplier);
             return totalBytes;
@@ -124,10 +122,8 @@ namespace Garlevik.Lrrp
             value = 0;
             Int32 value1 = 0;
             UInt64 value2 = 0;
-            UInt32 totalBytes = 0;
-            totalBytes = totalBytes + SintvarToInt(buf, index, out value1);
-            UInt32 multiplier = 0;
-            multiplier = multiplier + UintvarToUint(buf, index + totalBytes, out value2);
+            UInt32 totalBytes = SintvarToInt(buf, index, out value1);
+            UInt32 multiplier = UintvarToUint(buf, index + totalBytes, out value2);
             totalBytes = totalBytes + multiplier;
             // The fraction is added to the magnitude and the sign, bit 6 of the first byte,
             // reapplied afterwards, so -3 with fraction 0.5 gives -3.5, not -2.5, and -0 with

@@ -28,7 +28,7 @@ namespace Garlevik.Lrrp.Controller
         #region Member Variables
 
         private static LrrpController _instance;
-        private UInt32 _requestIdBase = 100;
+        private UInt32 _requestIdBase = Constants.REQUEST_ID;
         LrrpSocket _socket = null;
         Dictionary<UInt32, object> _sentMessages = new Dictionary<UInt32, object>();
         
@@ -64,7 +64,7 @@ namespace Garlevik.Lrrp.Controller
                 // Ids start at 100 and increase per call, as 8 uppercase hex digits: 100 becomes
                 // "00000064". Not thread-safe.
                 UInt32 requestId = _requestIdBase++;
-                return requestId.ToString("X").PadLeft(8, '0');
+                return requestId.ToString("X").PadLeft(Constants.REQUEST_ID_PAD_LENGTH, '0');
             }
         }
 
@@ -125,8 +125,8 @@ namespace Garlevik.Lrrp.Controller
             // the length byte, filled in once the fields are known.
             mbxml.Append(Convert.ToString((int)messageType, 16).PadLeft(2, '0'));
             mbxml.Append("{0}");
-            mbxml.Append(Convert.ToString(34, 16).PadLeft(2, '0'));
-            mbxml.Append("04");
+            mbxml.Append(Convert.ToString((int)Constants.COMMON_TOKENS.REQUEST_ID22, 16).PadLeft(2, '0'));
+            mbxml.Append(Constants.REQUEST_ID_LENGTH);
             mbxml.Append(requestID);
             mbxml.Append(trigger);
             // Starts at 6 for the fixed bytes after the length, plus the trigger's bytes; each
@@ -218,19 +218,19 @@ namespace Garlevik.Lrrp.Controller
             {
                 _sentMessages.Add(id, state);
             }
-            bool state1 = false;
+            bool sent = false;
             try
             {
-                state1 = LrrpSocket.SendData(mbxml);
-                if (!state1)
+                sent = LrrpSocket.SendData(mbxml);
+                if (!sent)
                 {
                     throw new LrrpSocketSendDataException();
                 }
-                return state1;
+                return sent;
             }
             finally
             {
-                if (!state1)
+                if (!sent)
                 {
                     lock (_sentMessages)
                     {
@@ -253,7 +253,7 @@ namespace Garlevik.Lrrp.Controller
                 if (mbxml != null)
                 {
                     LrrpReport lrrpReport = MbxmlParser.Instance.Parse(mbxml);
-                    object state = null; ;
+                    object state = null;
                     // The table is not removed from after lookup, so a repeated reply with the
                     // same id is delivered again.
                     lock (_sentMessages)
@@ -288,7 +288,7 @@ namespace Garlevik.Lrrp.Controller
             }
             catch (Exception)
             {
-                error = -488;
+                error = (int)Constants.LRRP_ERROR_CODE.MBXML_REPORT_UNKNOWN_ERROR;
             }
             if(error != 0 && OnError != null)
             {

@@ -6,12 +6,12 @@ namespace Garlevik.Lrrp.Exceptions
     public class LrrpMessageNotFoundException : LrrpException
     {
         public LrrpMessageNotFoundException()
-            : base(null, -492)
+            : base(null, (int)Constants.LRRP_ERROR_CODE.MESSAGE_NOT_FOUND_ERROR)
         { 
         }
 
         public LrrpMessageNotFoundException(string message)
-            : base(message, -492)
+            : base(message, (int)Constants.LRRP_ERROR_CODE.MESSAGE_NOT_FOUND_ERROR)
         { 
         }
     }

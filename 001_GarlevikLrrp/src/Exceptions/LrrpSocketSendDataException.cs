@@ -7,12 +7,12 @@ namespace Garlevik.Lrrp.Exceptions
     public class LrrpSocketSendDataException : LrrpException
     {
         public LrrpSocketSendDataException()
-            : base(null, -489)
+            : base(null, (int)Constants.LRRP_ERROR_CODE.SOCKET_SEND_DATA_ERROR)
         { 
         }
 
         public LrrpSocketSendDataException(string message)
-            : base(message, -489)
+            : base(message, (int)Constants.LRRP_ERROR_CODE.SOCKET_SEND_DATA_ERROR)
         { 
         }
     }
