@@ -66,19 +66,18 @@ namespace SiteSurvey.Controller
                         {
                             StringBuilder aux = new StringBuilder();
 
-                            double alt = item.Altitude;
                             // With the SIGNAL option the hemisphere comes from a leading minus sign.
                             // Otherwise an N/S or E/W suffix is used.
-                            string lat = Util.DegreeToDegreeMinSec(item.Latitude, true, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
-                            string lon = Util.DegreeToDegreeMinSec(item.Longitude, false, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL ? true : false);
+                            string lat = Util.DegreeToDegreeMinSec(item.Latitude, true, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL);
+                            string lon = Util.DegreeToDegreeMinSec(item.Longitude, false, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL);
 
                             aux.Append(item.Timestamp);
-                            // SampleType.Site is 0, so only Site marks are labelled "Site" and every
-                            // other type is written as "RSSI".
-                            aux.Append("," + (item.Type == 0 ? "Site" : "RSSI"));
+                            // Only Site marks are labelled "Site"; every other type is written as
+                            // "RSSI".
+                            aux.Append("," + (item.Type == SampleType.Site ? "Site" : "RSSI"));
                             aux.Append("," + lat);
                             aux.Append("," + lon);
-                            aux.Append("," + string.Concat(alt));
+                            aux.Append("," + string.Concat(item.Altitude));
                             aux.Append("," + string.Concat(item.LevelOfConfidence));
                             aux.Append("," + string.Concat(item.Rssi, "\r\n"));
                             file.Write(aux.ToString());

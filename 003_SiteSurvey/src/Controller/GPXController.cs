@@ -98,11 +98,10 @@ namespace SiteSurvey.Controller
                         string longitude = Util.DegreeToDegreeMinSec(item.Longitude, false, Options.Instance.LatLonFormat == COORDINATE_FORMAT.SIGNAL);
                         _gpxWriter.WriteString("Longitude: " + longitude + "<br />");
 
-                        double altitude = item.Altitude;
                         // Only the unit label follows the measurement option. The altitude value
                         // is written as stored.
                         string unit = Options.Instance.MeasurementSystem == MEASUREMENT_SYSTEM.ENGLISH ? "ft" : "m";
-                        _gpxWriter.WriteString(String.Format("Altitude: {0} {1}", Util.DoubleToStr(altitude, 2), unit) + "<br />");
+                        _gpxWriter.WriteString(String.Format("Altitude: {0} {1}", Util.DoubleToStr(item.Altitude, 2), unit) + "<br />");
 
                         _gpxWriter.WriteString(String.Format("GPS Confidence Level: {0} %", item.LevelOfConfidence) + "<br />");
 

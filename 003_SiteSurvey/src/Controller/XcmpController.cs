@@ -80,8 +80,7 @@ namespace SiteSurvey.Controller
                         double total = 0;
                         foreach (var rssi in _rssiValues)
                         {
-                            double value = (double)rssi;
-                            total += value;
+                            total += rssi;
                         }
                         total = total / _rssiValues.Count;
 

@@ -12,9 +12,6 @@ namespace SiteSurvey.Model
         ENGLISH
     }
 
-    /// <summary>
-    /// Site must stay 0, because the CSV writer labels the row "Site" by comparing the type with 0.
-    /// </summary>
     public enum SampleType : byte
     {
         Site,

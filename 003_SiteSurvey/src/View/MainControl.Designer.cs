@@ -87,7 +87,7 @@ namespace SiteSurvey.View
             this.cbOutputFormat.TabIndex = 2;
             this.cbOutputFormat.KeyDown += new System.Windows.Forms.KeyEventHandler(this.cbOutputFormat_KeyDown);
             this.cbOutputFormat.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbOutputFormat_KeyPress);
-            this.cbOutputFormat.Leave += new System.EventHandler(this.cbOutputFormat_Leave_1);
+            this.cbOutputFormat.Leave += new System.EventHandler(this.cbOutputFormat_Leave);
             // 
             // tbFolderName
             // 

@@ -94,7 +94,7 @@ namespace SiteSurvey.View
             {
                 lvHistory.Columns[5].Text = string.Format(Resources.ALTITUDE_FORMAT, "m");
                 // With no Options loaded, the label falls back to 120 seconds and metric altitude.
-                btnRssi.Text = string.Concat(Resources.FIELD_BUTTON_RSSI_LABEL, Environment.NewLine, 120, " sec");
+                btnRssi.Text = string.Concat(Resources.FIELD_BUTTON_RSSI_LABEL, Environment.NewLine, Options.DEFAULT_VALUE_SAMPLE_TIME, " sec");
             }
         }
 
@@ -181,7 +181,7 @@ namespace SiteSurvey.View
             // then a sample fires and the label shows 30 again.
             if (--_sampleRSSITimerCount == 0)
             {
-                _sampleRSSITimerCount = (int)Options.Instance.SampleTime;
+                _sampleRSSITimerCount = Options.Instance.SampleTime;
                 btnRssi.Focus();
                 SendRssiStatusRequest(SampleType.RSSI);
             }
@@ -261,7 +261,7 @@ namespace SiteSurvey.View
                     {
                         RequestStop();
                         
-                        ShowMessageError(-197);
+                        ShowMessageError(Constants.XNL_XCMP_CONNECTION_ERROR);
                     }
                }
                catch(InvalidObjectException ex)
@@ -289,7 +289,7 @@ namespace SiteSurvey.View
             catch (Exception)
             {
                 RequestConnectionsStop();
-                ShowMessageError(-200);
+                ShowMessageError(Constants.XNL_XCMP_UNKNOWN_ERROR);
             }
         }
 
@@ -335,9 +335,9 @@ namespace SiteSurvey.View
                     return;
                 }
 
-                // Error -195 only re-enables the sample buttons so the user can retry the request.
-                // Every other error code stops the survey and shows its message.
-                if (error != -195)
+                // A response timeout only re-enables the sample buttons so the user can retry the
+                // request. Every other error code stops the survey and shows its message.
+                if (error != Constants.XNL_XCMP_RESPONSE_TIME_EXCEEDED)
                 {
                     RequestStop();
 
@@ -352,7 +352,7 @@ namespace SiteSurvey.View
             catch (Exception)
             {
                 RequestStop();
-                ShowMessageError(-200);
+                ShowMessageError(Constants.XNL_XCMP_UNKNOWN_ERROR);
             }
             
         }
@@ -701,7 +701,7 @@ namespace SiteSurvey.View
             tbFileName.Focus();
         }
 
-        private void cbOutputFormat_Leave_1(object sender, EventArgs e)
+        private void cbOutputFormat_Leave(object sender, EventArgs e)
         {
             if (cbOutputFormat.SelectedItem != null)
             {
