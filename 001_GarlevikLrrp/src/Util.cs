@@ -1,17 +1,10 @@
 using System;
-using System.Text;
 using Garlevik.Lrrp.Exceptions;
 
 namespace Garlevik.Lrrp
 {
     internal static class Util
     {
-        public static byte[] StringToByte(string str)
-        {
-            var encoding8 = new UTF8Encoding();
-            return encoding8.GetBytes(str);
-        }
-
         /// <summary>
         /// resaltar un valor de los bits de un bytes
         /// </summary>
